@@ -37,7 +37,6 @@ using Game.FD;
 using Game.FN;
 using Game.FS;
 using Game.Player;
-using Game.Video.StreamVideo;
 #endregion Using
 
 namespace Game.Scene

@@ -1,5 +1,4 @@
 namespace Game.Core.Panel {
-    using Application;
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.UI;
@@ -134,8 +133,8 @@ namespace Game.Core.Panel {
         }
 
         /// <summary>
-        /// Both the slider and _factor must reach exactly 1.0; DoPanelUpdate clamps _factor to 1,
-        /// so it can get there.
+        /// Both the slider and _factor must reach exactly 1.0; DoPanelUpdate lands _factor on the
+        /// target once a step comes within 0.01 of it, so a full bar gets there.
         /// </summary>
         public bool isDone() {
             return _uiSlider.value >= 1.0f && _factor == 1.0f;
@@ -220,6 +219,7 @@ namespace Game.Core.Panel {
                 if (_factor < fixedProgress)
                 {
                     _factor = Mathf.Clamp(_factor + 0.01f, 0, 1);
+                    if (fixedProgress - _factor < 0.01f) _factor = fixedProgress;
 
                     _uiSlider.value = _factor;
 
@@ -228,8 +228,8 @@ namespace Game.Core.Panel {
                     SetLoadingTip(string.Format("載入進度 {0}%", (int)((_factor + 0.001f) * 100)));
                 }
 
-                // The loop stops once the bar reaches 0.99; the last step from 0.99 to 1.0 is
-                // taken in that same pass.
+                // The loop stops once the bar reaches 0.99; toward a full bar, the step that
+                // passes 0.99 lands on exactly 1.0, so the loop ends with the bar full.
                 if (_factor >= 0.99f)
                 {
                     isShow = false;
