@@ -143,6 +143,7 @@ namespace Host
             if (sr != null && sr.sprite != null) sb.Append(" sprite=").Append(sr.sprite.name);
             if (go.GetComponent<Collider2D>() != null) sb.Append(" pos=").Append(go.transform.position.ToString());
             if (sb.Length == 0 && go.GetComponent<EventTriggerListener>() != null) sb.Append(" button");
+            if (sb.Length == 0 && image != null) sb.Append(" image");
             return sb.ToString();
         }
 

@@ -317,8 +317,11 @@ namespace UnityEngine
 
         internal static void DestroyAll()
         {
-            foreach (GameObject root in _roots.ToArray()) DestroyNow(root);
-            _roots.Clear();
+            // Objects that OnDisable or OnDestroy create meanwhile are destroyed too.
+            while (_roots.Count > 0)
+            {
+                foreach (GameObject root in _roots.ToArray()) DestroyNow(root);
+            }
         }
 
         internal static void Quit()

@@ -76,7 +76,8 @@ namespace Game.FC
             // drops below 90.
             flipFactor = isFaceUp ? -1 : 1;
             isAnimationProcessing = false;
-            GameFCManager.Instance.curGameFCState = GameFCManager.eGameFCState.GameStart;
+            // A flip that ends after the game is over leaves it over.
+            if (GameFCManager.Instance.curGameFCState == GameFCManager.eGameFCState.GameWaitting) GameFCManager.Instance.curGameFCState = GameFCManager.eGameFCState.GameStart;
         }
 
         private void SwitchCardSOrder()

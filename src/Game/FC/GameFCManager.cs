@@ -87,7 +87,7 @@ namespace Game.FC
 
             for (float left = MEMORY_TIME; left > 0f; left -= Time.deltaTime)
             {
-                Panel.LabelMemoryTimerDirty(Mathf.Ceil(left));
+                Panel.LabelMemoryTimerDirty(Mathf.CeilToInt(left));
                 yield return 0f;
             }
 
