@@ -40,12 +40,10 @@ namespace UnityEngine.UI
         }
 
         /// <summary>Default mesh: one quad over the rect.</summary>
-        protected virtual void OnPopulateMesh(VertexHelper vh) => OnPopulateMesh(vh, 1f);
-
-        protected void OnPopulateMesh(VertexHelper vh, float widthShare)
+        protected virtual void OnPopulateMesh(VertexHelper vh)
         {
             Rect r = rectTransform.rect;
-            AddQuad(vh, r.xMin, r.yMin, r.xMin + r.width * widthShare, r.yMax);
+            AddQuad(vh, r.xMin, r.yMin, r.xMax, r.yMax);
         }
 
         /// <summary>Bottom-left, top-left, top-right, bottom-right in the graphic's colour.</summary>
@@ -80,7 +78,11 @@ namespace UnityEngine.UI
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
 
         // A Filled image shows m_FillAmount of its width.
-        protected override void OnPopulateMesh(VertexHelper vh) => OnPopulateMesh(vh, m_Type == Type.Filled ? Mathf.Clamp01(m_FillAmount) : 1f);
+        protected override void OnPopulateMesh(VertexHelper vh)
+        {
+            Rect r = rectTransform.rect;
+            AddQuad(vh, r.xMin, r.yMin, m_Type == Type.Filled ? r.xMin + r.width * m_FillAmount : r.xMax, r.yMax);
+        }
     }
 
     public class RawImage : MaskableGraphic

@@ -1,16 +1,13 @@
-// Stand-in for Unity's UnityEngine.UI.ScrollRect: a viewport and a content rect whose normalized scroll positions move the content (no dragging or inertia).
+// Stand-in for Unity's UnityEngine.UI.ScrollRect: a viewport and a content rect whose vertical normalized position moves the content (no dragging or inertia).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     /// <summary>
-    /// The normalized positions are read from and written to where the content sits inside the
-    /// viewport (the viewport field, else this object's rect): vertical 1 = content's top at the
-    /// viewport's top, 0 = its bottom at the viewport's bottom; horizontal 0 = left edges aligned,
-    /// 1 = right edges. Content no bigger than the viewport reads 0 or 1 and does not move.
-    /// Scale and rotation between viewport and content are taken as none.
+    /// verticalNormalizedPosition is where the content sits in the viewport (the viewport field, else this
+    /// rect): 1 = tops aligned, 0 = bottoms aligned. Content no taller than the viewport reads 0 or 1 and does
+    /// not move. Scale and rotation between viewport and content are taken as none.
     /// </summary>
-    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
         [SerializeField] protected RectTransform m_Content;
@@ -23,82 +20,38 @@ namespace UnityEngine.UI
         public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
         public bool vertical { get => m_Vertical; set => m_Vertical = value; }
 
-        private RectTransform viewRect => m_Viewport != null ? m_Viewport : EnsureRectTransform();
-
-        public float horizontalNormalizedPosition
-        {
-            get => GetNormalizedPosition(0);
-            set => SetNormalizedPosition(value, 0);
-        }
-
         public float verticalNormalizedPosition
         {
-            get => GetNormalizedPosition(1);
-            set => SetNormalizedPosition(value, 1);
-        }
-
-        public Vector2 normalizedPosition
-        {
-            get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
+            get
+            {
+                if (m_Content == null) return 0f;
+                float below = Below(out float hidden);
+                return hidden <= 0f ? (below > 0f ? 1f : 0f) : below / hidden;
+            }
             set
             {
-                SetNormalizedPosition(value.x, 0);
-                SetNormalizedPosition(value.y, 1);
+                if (m_Content == null) return;
+                // Moves the content so that the viewport's bottom is value * hidden above the content's.
+                float delta = Below(out float hidden) - value * hidden;
+                if (hidden <= 0f || Mathf.Abs(delta) < 0.001f) return;
+                Vector3 p = m_Content.localPosition;
+                p.y += delta;
+                m_Content.localPosition = p;
             }
         }
 
-        /// <summary>Min and max of the viewport and the content on one axis, in the content parent's space.</summary>
-        private bool GetBounds(int axis, out float viewMin, out float viewMax, out float contentMin, out float contentMax)
+        // How far the viewport's bottom is above the content's, and how much taller the content is, in the content parent's space.
+        float Below(out float hidden)
         {
-            viewMin = viewMax = contentMin = contentMax = 0f;
-            if (m_Content == null) return false;
-
-            RectTransform view = viewRect;
+            RectTransform view = m_Viewport != null ? m_Viewport : EnsureRectTransform();
+            Rect vr = view.rect, cr = m_Content.rect;
+            Vector3 a = view.TransformPoint(new Vector3(vr.xMin, vr.yMin)), b = view.TransformPoint(new Vector3(vr.xMax, vr.yMax));
             Transform space = m_Content.parent;
-            Rect vr = view.rect;
-            Vector3 a = view.TransformPoint(new Vector3(vr.xMin, vr.yMin));
-            Vector3 b = view.TransformPoint(new Vector3(vr.xMax, vr.yMax));
-            if (space != null)
-            {
-                a = space.InverseTransformPoint(a);
-                b = space.InverseTransformPoint(b);
-            }
-            viewMin = axis == 0 ? Mathf.Min(a.x, b.x) : Mathf.Min(a.y, b.y);
-            viewMax = axis == 0 ? Mathf.Max(a.x, b.x) : Mathf.Max(a.y, b.y);
-
-            Rect cr = m_Content.rect;
-            Vector3 p = m_Content.localPosition;
-            Vector3 s = m_Content.localScale;
-            contentMin = axis == 0 ? p.x + cr.xMin * s.x : p.y + cr.yMin * s.y;
-            contentMax = axis == 0 ? p.x + cr.xMax * s.x : p.y + cr.yMax * s.y;
-            if (contentMin > contentMax) { float t = contentMin; contentMin = contentMax; contentMax = t; }
-            return true;
+            if (space != null) { a = space.InverseTransformPoint(a); b = space.InverseTransformPoint(b); }
+            float y = m_Content.localPosition.y, s = m_Content.localScale.y;
+            float c0 = Mathf.Min(y + cr.yMin * s, y + cr.yMax * s), c1 = Mathf.Max(y + cr.yMin * s, y + cr.yMax * s);
+            hidden = c1 - c0 - Mathf.Abs(b.y - a.y);
+            return Mathf.Min(a.y, b.y) - c0;
         }
-
-        private float GetNormalizedPosition(int axis)
-        {
-            if (!GetBounds(axis, out float viewMin, out float viewMax, out float contentMin, out float contentMax))
-                return 0f;
-            float hidden = (contentMax - contentMin) - (viewMax - viewMin);
-            if (hidden <= 0f) return viewMin > contentMin ? 1f : 0f;
-            return (viewMin - contentMin) / hidden;
-        }
-
-        private void SetNormalizedPosition(float value, int axis)
-        {
-            if (!GetBounds(axis, out float viewMin, out float viewMax, out float contentMin, out float contentMax))
-                return;
-            float hidden = (contentMax - contentMin) - (viewMax - viewMin);
-            if (hidden <= 0f) return;
-            // Where the content's min edge must be for the viewport to show `value` of the hidden part.
-            float targetMin = viewMin - value * hidden;
-            float delta = targetMin - contentMin;
-            if (Mathf.Abs(delta) < 0.001f) return;
-            Vector3 p = m_Content.localPosition;
-            if (axis == 0) p.x += delta; else p.y += delta;
-            m_Content.localPosition = p;
-        }
-
-        public void StopMovement() { }
     }
 }

@@ -4,46 +4,19 @@ using System;
 namespace UnityEngine
 {
     /// <summary>Same order as Unity: rows top to bottom, each row left to right.</summary>
-    public enum TextAnchor
-    {
-        UpperLeft = 0,
-        UpperCenter = 1,
-        UpperRight = 2,
-        MiddleLeft = 3,
-        MiddleCenter = 4,
-        MiddleRight = 5,
-        LowerLeft = 6,
-        LowerCenter = 7,
-        LowerRight = 8,
-    }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     [Serializable]
     public class RectOffset
     {
-        [SerializeField] protected int m_Left;
-        [SerializeField] protected int m_Right;
-        [SerializeField] protected int m_Top;
-        [SerializeField] protected int m_Bottom;
+        [SerializeField] protected int m_Left, m_Right, m_Top, m_Bottom;
 
         public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { m_Left = left; m_Right = right; m_Top = top; m_Bottom = bottom; }
 
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            m_Left = left;
-            m_Right = right;
-            m_Top = top;
-            m_Bottom = bottom;
-        }
-
-        public int left { get => m_Left; set => m_Left = value; }
-        public int right { get => m_Right; set => m_Right = value; }
-        public int top { get => m_Top; set => m_Top = value; }
-        public int bottom { get => m_Bottom; set => m_Bottom = value; }
-
+        public int left => m_Left;
+        public int top => m_Top;
         public int horizontal => m_Left + m_Right;
         public int vertical => m_Top + m_Bottom;
-
-        public override string ToString() =>
-            string.Format("RectOffset (l:{0} r:{1} t:{2} b:{3})", m_Left, m_Right, m_Top, m_Bottom);
     }
 }

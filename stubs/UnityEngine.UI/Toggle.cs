@@ -5,9 +5,8 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     /// <summary>
-    /// A left click flips isOn while the toggle is active and interactable. In an active group,
-    /// turning one toggle on turns the group's others off; unless the group allows switch-off, the
-    /// last toggle on stays on (a click or isOn = false on it is undone), as in Unity.
+    /// A click flips isOn while the toggle is active and interactable. In an active group, turning one toggle
+    /// on turns the others off; unless the group allows switch-off, the last one on stays on, as in Unity.
     /// </summary>
     public class Toggle : Selectable, IPointerClickHandler
     {
@@ -17,58 +16,22 @@ namespace UnityEngine.UI
         public ToggleGroup group
         {
             get => m_Group;
-            set => SetToggleGroup(value, true);
+            set
+            {
+                if (m_Group != null) m_Group.m_Toggles.Remove(this);
+                m_Group = value;
+                if (IsActive()) Join();
+            }
         }
 
         public bool isOn
         {
             get => m_IsOn;
-            set => Set(value);
-        }
-
-        public void SetIsOnWithoutNotify(bool value) { Set(value); }
-
-        protected override void OnEnable()
-        {
-            base.OnEnable();
-            // Registers with the group loaded from a prefab or kept while disabled.
-            if (m_Group != null)
+            set
             {
-                m_Group.RegisterToggle(this);
-                if (m_IsOn) m_Group.NotifyToggleOn(this);
-            }
-        }
-
-        protected override void OnDisable()
-        {
-            if (m_Group != null) m_Group.UnregisterToggle(this);
-            base.OnDisable();
-        }
-
-        protected override void OnDestroy()
-        {
-            if (m_Group != null) m_Group.UnregisterToggle(this);
-            base.OnDestroy();
-        }
-
-        private void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
-        {
-            if (m_Group != null) m_Group.UnregisterToggle(this);
-            if (setMemberValue) m_Group = newGroup;
-            if (newGroup != null && IsActive())
-            {
-                newGroup.RegisterToggle(this);
-                if (m_IsOn) newGroup.NotifyToggleOn(this);
-            }
-        }
-
-        private void Set(bool value)
-        {
-            if (m_IsOn == value) return;
-            m_IsOn = value;
-            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
-            {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                if (m_Group != null && m_Group.isActiveAndEnabled && IsActive() && (m_IsOn || !m_Group.allowSwitchOff && !m_Group.AnyTogglesOn()))
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this);
@@ -76,94 +39,44 @@ namespace UnityEngine.UI
             }
         }
 
+        // Joins the group set in a prefab or kept while disabled.
+        void OnEnable() => Join();
+
+        void Join()
+        {
+            if (m_Group == null) return;
+            if (!m_Group.m_Toggles.Contains(this)) m_Group.m_Toggles.Add(this);
+            if (m_IsOn) m_Group.NotifyToggleOn(this);
+        }
+
+        void OnDisable() { if (m_Group != null) m_Group.m_Toggles.Remove(this); }
+
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            if (!IsActive() || !IsInteractable()) return;
-            isOn = !isOn;
+            if (IsActive() && interactable) isOn = !isOn;
         }
     }
 
     public class ToggleGroup : UIBehaviour
     {
         [SerializeField] protected bool m_AllowSwitchOff;
-
-        private readonly List<Toggle> m_Toggles = new List<Toggle>();
+        internal readonly List<Toggle> m_Toggles = new List<Toggle>();
 
         public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
 
-        protected override void Start()
+        internal void NotifyToggleOn(Toggle toggle)
         {
-            base.Start();
-            EnsureValidState();
+            foreach (Toggle t in m_Toggles.ToArray()) if (t != toggle && t != null) t.isOn = false;
         }
 
-        public void RegisterToggle(Toggle toggle)
-        {
-            if (toggle != null && !m_Toggles.Contains(toggle)) m_Toggles.Add(toggle);
-        }
+        internal bool AnyTogglesOn() => m_Toggles.Exists(t => t != null && t.isOn);
 
-        public void UnregisterToggle(Toggle toggle)
+        // Without switch-off a group with toggles starts with exactly one on: the first on, else the first.
+        void Start()
         {
-            m_Toggles.Remove(toggle);
-        }
-
-        /// <summary>Turns every other registered toggle off.</summary>
-        public void NotifyToggleOn(Toggle toggle)
-        {
-            foreach (Toggle t in m_Toggles.ToArray())
-            {
-                if (t == toggle || t == null) continue;
-                t.isOn = false;
-            }
-        }
-
-        public bool AnyTogglesOn()
-        {
-            foreach (Toggle t in m_Toggles)
-                if (t != null && t.isOn) return true;
-            return false;
-        }
-
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            var on = new List<Toggle>();
-            foreach (Toggle t in m_Toggles)
-                if (t != null && t.isOn) on.Add(t);
-            return on;
-        }
-
-        public void SetAllTogglesOff()
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            try
-            {
-                foreach (Toggle t in m_Toggles.ToArray())
-                    if (t != null) t.isOn = false;
-            }
-            finally
-            {
-                m_AllowSwitchOff = old;
-            }
-        }
-
-        /// <summary>Without switch-off, a group with toggles has exactly one on: the first when none is.</summary>
-        public void EnsureValidState()
-        {
-            if (!m_AllowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0)
-            {
-                m_Toggles[0].isOn = true;
-                NotifyToggleOn(m_Toggles[0]);
-            }
-
-            Toggle firstOn = null;
-            foreach (Toggle t in m_Toggles.ToArray())
-            {
-                if (t == null || !t.isOn) continue;
-                if (firstOn == null) firstOn = t;
-                else t.isOn = false;
-            }
+            if (!m_AllowSwitchOff && m_Toggles.Count != 0 && !AnyTogglesOn()) m_Toggles[0].isOn = true;
+            Toggle firstOn = m_Toggles.Find(t => t != null && t.isOn);
+            foreach (Toggle t in m_Toggles.ToArray()) if (t != null && t != firstOn) t.isOn = false;
         }
     }
 }

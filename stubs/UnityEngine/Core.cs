@@ -10,10 +10,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
@@ -46,15 +43,11 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !IsNull(o);
 
         public static Object Instantiate(Object original) => Engine.Instantiate(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Engine.Instantiate(original, parent, false, null, null);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Instantiate(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Instantiate(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, true, position, rotation);
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -132,15 +125,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = _transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -166,8 +150,6 @@ namespace UnityEngine
                 Engine.Call(mb, methodName, value, true);
             }
         }
-
-        public static GameObject Find(string name) => Engine.AllLiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -185,7 +167,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null) => _gameObject.SendMessage(methodName, value);
     }
 
@@ -216,17 +197,11 @@ namespace UnityEngine
         {
             (invokes ??= new List<KeyValuePair<float, string>>()).Add(new KeyValuePair<float, string>(Time.time + time, methodName));
         }
-
-        public void CancelInvoke() => invokes?.Clear();
-        public void CancelInvoke(string methodName) => invokes?.RemoveAll(i => i.Value == methodName);
-        public bool IsInvoking(string methodName) => invokes != null && invokes.Any(i => i.Value == methodName);
-
-        public static void print(object message) => Console.WriteLine(message);
     }
 
     /// <summary>
     /// The frame loop for the host and the tests. Step() runs one frame: time, input edges, Start,
-    /// Update, LateUpdate, coroutines, invokes, delayed destroys, 2D physics, the layout pass, then a
+    /// Update, coroutines, invokes, delayed destroys, 2D physics, the layout pass, then a
     /// pending scene load.
     /// </summary>
     public static class Engine
@@ -263,7 +238,6 @@ namespace UnityEngine
                 }
             }
             foreach (MonoBehaviour mb in live) if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Call(mb, "Update", null, false);
-            foreach (MonoBehaviour mb in live) if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null, false);
 
             MEC.Timing.Step();
 

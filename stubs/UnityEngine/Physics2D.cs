@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public sealed class Rigidbody2D : Component
     {
@@ -15,15 +13,9 @@ namespace UnityEngine
         public float angularVelocity;
         public float gravityScale = 1f;
         public float mass = 1f;
-        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+        public bool isKinematic;
         [NonSerialized] private Vector2 _force;
         [NonSerialized] private float _torque;
-
-        public bool isKinematic
-        {
-            get => bodyType == RigidbodyType2D.Kinematic;
-            set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-        }
 
         public Vector2 position
         {
@@ -31,26 +23,16 @@ namespace UnityEngine
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
-        public float rotation
-        {
-            get => transform.eulerAngles.z;
-            set => transform.rotation = Quaternion.Euler(0, 0, value);
-        }
+        public void AddForce(Vector2 force) => _force += force;
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
-            else _force += force;
-        }
-
-        public void AddRelativeForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => AddForce(transform.rotation * (Vector3)force, mode);
+        public void AddRelativeForce(Vector2 force) => AddForce(transform.rotation * (Vector3)force);
 
         public void AddTorque(float torque) => _torque += torque;
 
         /// <summary>Forces added since the last step act over one fixed step, as in Unity.</summary>
         internal void Integrate(float dt)
         {
-            if (bodyType != RigidbodyType2D.Dynamic)
+            if (isKinematic)
             {
                 _force = Vector2.zero;
                 _torque = 0;
@@ -69,7 +51,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
     }
 
     public sealed class CircleCollider2D : Collider2D

@@ -16,9 +16,7 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
@@ -36,16 +34,12 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
-
     /// <summary>persistentDataPath and streamingAssetsPath are settings the host may point elsewhere.</summary>
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static string dataPath => AppContext.BaseDirectory;
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isQuitting { get; internal set; }
 
         public static void Quit()
@@ -67,9 +61,7 @@ namespace UnityEngine
         private static bool _pressed, _wasPressed, _down, _up;
 
         public static Vector3 mousePosition { get; private set; }
-        public static int touchCount => 0;
 
-        public static bool GetMouseButton(int button) => button == 0 && _pressed;
         public static bool GetMouseButtonDown(int button) => button == 0 && _down;
         public static bool GetMouseButtonUp(int button) => button == 0 && _up;
 
@@ -98,14 +90,6 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
-        public Color backgroundColor = Color.black;
-        public float depth;
-
-        public static Camera main => (Camera)Engine.AllLiveObjects().Where(g => g.activeInHierarchy && g.CompareTag("MainCamera"))
-            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
-
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
         private float aspect => (float)Screen.width / Screen.height;
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -126,14 +110,12 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public int sortingOrder;
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     #region Assets
@@ -141,11 +123,9 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
     }
 
     public class Texture : Object { public int width, height; }
-    public sealed class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
     public class RenderTexture : Texture { }
 
     /// <summary>A blank sprite: only its name.</summary>
@@ -169,14 +149,12 @@ namespace UnityEngine
     /// </summary>
     public static class JsonUtility
     {
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return string.Empty;
             StringBuilder sb = new StringBuilder();
             Write(sb, obj);
-            return prettyPrint ? JsonSerializer.Serialize(JsonDocument.Parse(sb.ToString()), new JsonSerializerOptions { WriteIndented = true }) : sb.ToString();
+            return sb.ToString();
         }
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
@@ -185,12 +163,6 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             object obj = Activator.CreateInstance(type, true);
-            FromJsonOverwrite(json, obj);
-            return obj;
-        }
-
-        public static void FromJsonOverwrite(string json, object target)
-        {
             JsonDocument doc;
             try
             {
@@ -201,7 +173,8 @@ namespace UnityEngine
                 throw new ArgumentException("JSON parse error: " + e.Message, e);
             }
             if (doc.RootElement.ValueKind != JsonValueKind.Object) throw new ArgumentException("JSON must represent an object type.");
-            Fill(doc.RootElement, target);
+            Fill(doc.RootElement, obj);
+            return obj;
         }
 
         private static IEnumerable<FieldInfo> Fields(Type t) =>
@@ -292,23 +265,17 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { this.handle = handle; }
         public int handle { get; }
         public string name => SceneManager.NameOf(handle);
-        public bool isLoaded => handle == SceneManager.ActiveHandle;
-        public GameObject[] GetRootGameObjects() { int h = handle; return Engine.RootObjects.Where(r => r.sceneHandle == h).ToArray(); }
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     /// <summary>
     /// Scenes are not written: the host's sceneBuilder builds a scene's roots when it loads. A load
     /// happens at the end of the frame: the old scene's roots (not those kept by DontDestroyOnLoad)
-    /// are destroyed, the new scene becomes active, is built, then sceneLoaded fires.
+    /// are destroyed, the new scene becomes active and is built.
     /// </summary>
     public static class SceneManager
     {
@@ -318,7 +285,6 @@ namespace UnityEngine.SceneManagement
         private static AsyncOperation _pendingOp;
 
         public static Action<string> sceneBuilder;
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         internal static int ActiveHandle { get; private set; }
 
@@ -346,7 +312,6 @@ namespace UnityEngine.SceneManagement
             ActiveHandle = _names.Count;
             sceneBuilder?.Invoke(sceneName);
             op.isDone = true;
-            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
         }
 
         internal static void ResetScenes()

@@ -37,16 +37,6 @@ namespace UnityEngine
             return cur;
         }
 
-        public int GetSiblingIndex() => parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-        }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
         public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -106,12 +96,6 @@ namespace UnityEngine
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
 
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-
-        public void Translate(Vector3 delta) => position += delta;
-        public void Rotate(Vector3 euler) => _localRotation = _localRotation * Quaternion.Euler(euler);
-
         internal virtual void CopyLocalTo(Transform other)
         {
             other._localPosition = _localPosition;
@@ -121,8 +105,6 @@ namespace UnityEngine
             {
                 b.sizeDelta = a.sizeDelta;
                 b.pivot = a.pivot;
-                b.anchorMin = a.anchorMin;
-                b.anchorMax = a.anchorMax;
             }
         }
     }
@@ -136,8 +118,6 @@ namespace UnityEngine
     {
         [NonSerialized] public Vector2 sizeDelta = new Vector2(100, 100);
         [NonSerialized] public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        [NonSerialized] public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        [NonSerialized] public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
@@ -167,12 +147,6 @@ namespace UnityEngine
                 sizeDelta = value - min;
                 anchoredPosition = min + Vector2.Scale(sizeDelta, pivot);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(int axis, float size)
-        {
-            if (axis == 0) sizeDelta = new Vector2(size, sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Game.Tests
             PanelManager.Instance.GetPanel<PanelGameFA>("Panel_GameFA").transform.Find("Question").GetComponent<Text>().text;
 
         private static QuestionData Asked(int stage) =>
-            ArgDatabase.Instance.GameFADataPacket[stage].First(q => q.question == Question);
+            ArgDatabase.Instance.GameFADataPacket[stage].Single(q => q.question == Question);
 
         private static string AnswerAll(GameHost host, int stage)
         {
@@ -26,7 +26,7 @@ namespace Game.Tests
         [Fact]
         public void RightAnswersToAllFiveWinWithNext()
         {
-            GameHost h = Session.Play(3); System.IO.File.WriteAllText("/tmp/fa_dbg", h.Run("show") + ArgDatabase.Instance.GameFADataPacket[3].Count); string shown = AnswerAll(h, 3);
+            string shown = AnswerAll(Session.Play(3), 3);
             Assert.Contains("Panel_Result/Icon sprite=ResultWin", shown);
             Assert.Contains("Panel_Result/Buttons/Next", shown);
         }

@@ -73,7 +73,7 @@ namespace Game.FN
             // Distance times deltaTime, not divided by it, so the threshold depends on frame rate.
             float cuttingVelocity = (newPosition - prevPos).magnitude * Time.deltaTime;
 
-            circleCollider.enabled = true;
+            circleCollider.enabled = cuttingVelocity > minCuttingVelocity;
 
             //隨滑動距離增加播放聲音
             if (cuttingVelocity > 0.005 && !isSfxPlayed)
