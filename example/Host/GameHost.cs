@@ -71,7 +71,7 @@ namespace Host
                     Wait(float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture));
                     return string.Empty;
                 case "click":
-                    return Click(line.Trim().Substring(5).Trim()) ? string.Empty : "no active object at " + line.Trim().Substring(5).Trim() + "\n";
+                    return Click(args[1], args.Length > 2 ? int.Parse(args[2]) : 1) ? string.Empty : "no active object at " + args[1] + "\n";
                 case "swipe":
                     float[] p = args.Skip(1).Select(a => float.Parse(a, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                     Swipe(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]));
@@ -92,10 +92,13 @@ namespace Host
             for (int i = 0; i < frames && !Quit; i++) Engine.Step();
         }
 
-        /// <summary>Clicks the first active object whose path ends with the given path, then runs a frame.</summary>
-        public bool Click(string path)
+        /// <summary>
+        /// Clicks the n-th (first by default) active object whose path ends with the given path, as
+        /// `show` lists them, then runs a frame.
+        /// </summary>
+        public bool Click(string path, int n = 1)
         {
-            GameObject target = ActiveObjects().FirstOrDefault(g => ("/" + PathOf(g)).EndsWith("/" + path));
+            GameObject target = ActiveObjects().Where(g => ("/" + PathOf(g)).EndsWith("/" + path)).Skip(n - 1).FirstOrDefault();
             if (target == null) return false;
             ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             Engine.Step();

@@ -4,62 +4,26 @@ using System;
 namespace UnityEngine
 {
     /// <summary>
-    /// Plays nothing; tracks what would be playing. Lines printed:
-    /// <c>[audio] play NAME</c> (with <c> (loop)</c> when looping), <c>[audio] stop NAME</c> (only when it was
-    /// playing), <c>[audio] pause NAME</c>, <c>[audio] resume NAME</c>, <c>[audio] once NAME</c> (PlayOneShot).
-    /// A non-looping clip stops playing once clip.length seconds have passed (a zero-length clip after the
-    /// frame it started in). playOnAwake is kept but not acted on: call Play.
+    /// Plays nothing. Prints <c>[audio] play NAME</c> (with <c> (loop)</c> when looping) and <c>[audio] stop NAME</c>
+    /// (only when it was playing). A non-looping clip is over once clip.length seconds have passed.
     /// </summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
-        public float pitch = 1f;
-        public float spatialBlend;
-        public int priority = 128;
+        public float volume = 1f;
 
-        private float _volume = 1f;
-        [NonSerialized] private bool _playing;
-        [NonSerialized] private bool _paused;
-        [NonSerialized] private AudioClip _playingClip;
-        [NonSerialized] private float _startTime;
-        [NonSerialized] private int _startFrame;
-        [NonSerialized] private float _pausedElapsed;
+        [NonSerialized] bool _playing;
+        [NonSerialized] AudioClip _playingClip;
+        [NonSerialized] float _startTime;
+        [NonSerialized] int _startFrame;
 
-        public float volume
-        {
-            get => _volume;
-            set => _volume = value < 0f ? 0f : (value > 1f ? 1f : value);
-        }
-
-        /// <summary>True while a clip started by Play has not ended, been stopped or paused.</summary>
         public bool isPlaying
         {
             get
             {
-                if (!_playing || _paused) return false;
-                if (loop || _playingClip == null) return true;
-                if (Time.frameCount == _startFrame) return true;
-                if (Time.time - _startTime >= _playingClip.length)
-                {
-                    _playing = false;
-                    return false;
-                }
-                return true;
-            }
-        }
-
-        /// <summary>Seconds into the playing clip.</summary>
-        public float time
-        {
-            get
-            {
-                if (!_playing) return 0f;
-                float t = _paused ? _pausedElapsed : Time.time - _startTime;
-                if (_playingClip != null && _playingClip.length > 0f && loop) t %= _playingClip.length;
-                return t;
+                if (_playing && !loop && Time.frameCount != _startFrame && Time.time - _startTime >= _playingClip.length) _playing = false;
+                return _playing;
             }
         }
 
@@ -67,52 +31,16 @@ namespace UnityEngine
         {
             if (clip == null) return;
             _playing = true;
-            _paused = false;
             _playingClip = clip;
             _startTime = Time.time;
             _startFrame = Time.frameCount;
-            Console.WriteLine("[audio] play " + ClipName(clip) + (loop ? " (loop)" : ""));
+            Console.WriteLine("[audio] play " + clip.name + (loop ? " (loop)" : ""));
         }
 
         public void Stop()
         {
-            if (isPlaying || (_playing && _paused)) Console.WriteLine("[audio] stop " + ClipName(_playingClip));
+            if (isPlaying) Console.WriteLine("[audio] stop " + _playingClip.name);
             _playing = false;
-            _paused = false;
-        }
-
-        public void Pause()
-        {
-            if (!isPlaying) return;
-            _paused = true;
-            _pausedElapsed = Time.time - _startTime;
-            Console.WriteLine("[audio] pause " + ClipName(_playingClip));
-        }
-
-        public void UnPause()
-        {
-            if (!_playing || !_paused) return;
-            _paused = false;
-            _startTime = Time.time - _pausedElapsed;
-            _startFrame = Time.frameCount;
-            Console.WriteLine("[audio] resume " + ClipName(_playingClip));
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null) return;
-            Console.WriteLine("[audio] once " + ClipName(clip));
-        }
-
-        private static string ClipName(AudioClip c)
-        {
-            if (c == null) return "(none)";
-            return string.IsNullOrEmpty(c.name) ? "(unnamed)" : c.name;
         }
     }
 }

@@ -39,6 +39,7 @@ namespace Game.Tests
             string[] right = all.Where(s => s.SData.isCorrectStuff).Select(s => s.SData.spStuffName).OrderBy(n => n).ToArray();
             Assert.Equal(Enumerable.Range(1, 9).Select(i => "FS_2_0" + i), right);
             Assert.True(all.Select(s => s.transform.localEulerAngles.z).Distinct().Count() > 1);
+            Assert.True(all.Select(s => s.GetComponent<Image>().color).Distinct().Count() > 1);
 
             string[] names = { "高麗菜", "魚肉", "蘋果", "雞蛋", "大蒜", "蛤蜊", "辣椒", "桑葚", "荔枝" };
             foreach (StuffHandler s in all.Where(s => s.SData.isCorrectStuff).OrderBy(s => s.SData.spStuffName).Take(8))

@@ -77,12 +77,14 @@ namespace Game.Tests
         {
             GameHost host = Session.Boot(Session.SaveBefore(2));
             host.Run("wait 3", "click Panel_Login/Start", "wait 2", "click Panel_Lobby/ArrowNext", "wait 0.1", "click Panel_Lobby/Enter", "wait 1");
-            Assert.DoesNotContain("Tab4", host.Run("show"));
+            string shown = host.Run("click Arrows/ArrowNext", "show");
+            Assert.Contains("Tab1 on", shown);
+            Assert.DoesNotContain("Tab4", shown);
             Assert.Contains("Tab3 on", host.Run("click Tabs/Tab3", "show"));
             Assert.Contains("Tab2 on", host.Run("click Arrows/ArrowBack", "show"));
-            for (int i = 0; i < 3; i++) host.Run("click Arrows/ArrowNext");
-            Assert.Contains("IntroTimer text=\"5\"", host.Run("click GameBoard/Start", "wait 1.1", "show"));
-            host.Run("wait 5.5");
+            for (int i = 0; i < 2; i++) host.Run("click Arrows/ArrowNext");
+            Assert.Contains("Intro/Timer text=\"5\"", host.Run("click GameBoard/Start", "wait 1.1", "show"));
+            host.Run("wait 6");
             Assert.False(Panels.PanelIsActive("Panel_SkillInfo"));
         }
 

@@ -131,7 +131,7 @@ namespace Game.FC
                 // Both cards flip back with isShowOnly so their completion does not re-enter the
                 // pairing check.
                 GameFCManager.Instance.curSelectedCard.UpdateCardFlipState(true);
-                //x
+                UpdateCardFlipState(true);
             }
 
             GameFCManager.Instance.curSelectedCard = null; //判斷結束後清掉上一個翻開的牌

@@ -77,7 +77,7 @@ namespace Game.FS
 
             // The first 9 rows of the group are always included. The other 11 are drawn at random
             // from row 9 onward and may repeat. The group needs more than 9 rows.
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < 9; i++)
             {
                 _curStuffDataList.Add(spawnDataPacket[i]);
             }

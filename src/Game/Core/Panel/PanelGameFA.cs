@@ -80,7 +80,7 @@ namespace Game.Core.Panel {
             AudioManager.Instance.PlaySfx(soundKey);
 
             // Index 0 is the correct-answer sheep, index 1 the wrong one.
-            int idx = isCorrect ? 1 : 0;
+            int idx = isCorrect ? 0 : 1;
             
             _goSheepArr[idx].SetActive(true);
             iTween.MoveTo(_goSheepArr[idx], iTween.Hash("y", -1f, "time", 0.5f, "easetype", "linear"));
