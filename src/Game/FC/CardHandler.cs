@@ -76,8 +76,7 @@ namespace Game.FC
             // drops below 90.
             flipFactor = isFaceUp ? -1 : 1;
             isAnimationProcessing = false;
-            // A flip that ends after the game is over leaves it over.
-            if (GameFCManager.Instance.curGameFCState == GameFCManager.eGameFCState.GameWaitting) GameFCManager.Instance.curGameFCState = GameFCManager.eGameFCState.GameStart;
+            GameFCManager.Instance.curGameFCState = GameFCManager.eGameFCState.GameStart;
         }
 
         private void SwitchCardSOrder()
