@@ -5,7 +5,6 @@ using Game.FC;
 using Game.Player;
 using Host;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -17,12 +16,7 @@ namespace Game.Tests
         private static int Id(int i) => Grid.GetChild(i).GetComponent<CardHandler>().CardData.cardID;
         private static string Face(int i) => Grid.GetChild(i).GetComponentInChildren<Image>().sprite.name;
 
-        // Card clones share one path, so the i-th is clicked as the host clicks.
-        private static void Click(GameHost host, int i, string wait = "wait 0.5")
-        {
-            ExecuteEvents.Execute(Grid.GetChild(i).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            host.Run(wait);
-        }
+        private static void Click(GameHost host, int i, string wait = "wait 0.5") => host.Run("click Grid/Card(Clone) " + (i + 1), wait);
 
         [Fact]
         public void CardsShowDuringTheCountdownThenMatchingEveryPairWins()

@@ -89,6 +89,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void QuitInAnyScreenEndsWithoutAnError()
+        {
+            Session.Boot().Run("wait 0.5", "quit");
+            Assert.Equal(0, Engine.ErrorCount);
+            Session.Boot(Session.SaveBefore(2)).Run("wait 3", "click Panel_Login/Start", "wait 2", "click Panel_Lobby/Notice", "quit");
+            Assert.Equal(0, Engine.ErrorCount);
+            Session.Play(1).Run("wait 1", "quit");
+            Assert.Equal(0, Engine.ErrorCount);
+        }
+
+        [Fact]
         public void DesignRowWithBadCellThrowsAndEmptyStepIsSkipped()
         {
             Assert.Throws<FormatException>(() => ArgDatabase.SetArgData("Stage", JsonMapper.ToObject("[\"x\",\"n\",\"i\",\"r\",\"1\"]")));
