@@ -89,6 +89,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HomeFromSkillIntroductionGoesBackToTheLobbyWithoutPlay()
+        {
+            GameHost host = Session.Boot(Session.SaveBefore(1));
+            string printed = host.Run("wait 3", "click Panel_Login/Start", "wait 2", "click Panel_Lobby/Enter", "wait 1", "click Pages/Home", "wait 3");
+            Assert.True(Panels.PanelIsActive("Panel_Lobby"));
+            Assert.False(Panels.PanelIsActive("Panel_SkillInfo"));
+            Assert.DoesNotContain("play Game", printed);
+        }
+
+        [Fact]
         public void QuitInAnyScreenEndsWithoutAnError()
         {
             Session.Boot().Run("wait 0.5", "quit");
