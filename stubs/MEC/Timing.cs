@@ -69,7 +69,6 @@ namespace MEC
                 foreach (var r in snapshot)
                     if (!r.Dead && r.WaitFor != 0 && r.LastStep != stepCounter && !Alive(r.WaitFor)) { Advance(r); again = true; }
             }
-            UnityEngine.Video.VideoPlayer.StepAll();
         }
 
         internal static void ResetStatics()
@@ -77,7 +76,6 @@ namespace MEC
             foreach (var r in routines) r.Dead = true;
             routines.Clear();
             pendingWait = 0;
-            UnityEngine.Video.VideoPlayer.ResetStatics();
         }
 
         // Runs steps of r until it waits, ends, fails or is killed.

@@ -201,7 +201,7 @@ namespace UnityEngine
 
     /// <summary>
     /// The frame loop for the host and the tests. Step() runs one frame: time, input edges, Start,
-    /// Update, coroutines, invokes, delayed destroys, 2D physics, the layout pass, then a
+    /// Update, coroutines, video ends, invokes, delayed destroys, 2D physics, the layout pass, then a
     /// pending scene load.
     /// </summary>
     public static class Engine
@@ -240,6 +240,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in live) if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Call(mb, "Update", null, false);
 
             MEC.Timing.Step();
+            Video.VideoPlayer.StepAll();
 
             foreach (MonoBehaviour mb in _live.ToArray())
             {
@@ -284,6 +285,7 @@ namespace UnityEngine
             Input.ResetInput();
             Physics2D.ResetContacts();
             MEC.Timing.ResetStatics();
+            Video.VideoPlayer.ResetStatics();
             SceneManagement.SceneManager.ResetScenes();
             Application.isQuitting = false;
             ErrorCount = 0;
