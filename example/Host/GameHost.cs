@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using Game.Common;
+using Game.Core.Panel;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -71,7 +72,7 @@ namespace Host
                     Wait(float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture));
                     return string.Empty;
                 case "click":
-                    return Click(args[1], args.Length > 2 ? int.Parse(args[2]) : 1) ? string.Empty : "no active object at " + args[1] + "\n";
+                    return Click(args[1], args.Length > 2 ? int.Parse(args[2]) : 1);
                 case "swipe":
                     float[] p = args.Skip(1).Select(a => float.Parse(a, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                     Swipe(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]));
@@ -94,16 +95,29 @@ namespace Host
 
         /// <summary>
         /// Clicks the n-th (first by default) active object whose path ends with the given path, as
-        /// `show` lists them, then runs a frame.
+        /// `show` lists them, then runs a frame. As on a screen, the topmost open panel takes the
+        /// pointer: an object outside it gets no click. Returns what it prints.
         /// </summary>
-        public bool Click(string path, int n = 1)
+        public string Click(string path, int n = 1)
         {
             GameObject target = ActiveObjects().Where(g => ("/" + PathOf(g)).EndsWith("/" + path)).Skip(n - 1).FirstOrDefault();
-            if (target == null) return false;
-            ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            if (target == null) return "no active object at " + path + "\n";
+            Transform top = TopPanel();
+            if (top != null && !Inside(target.transform, top)) return "blocked by " + top.name + "\n";
+            ExecuteEvents.Execute(target, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
             Engine.Step();
-            return true;
+            return string.Empty;
         }
+
+        /// <summary>The last active panel in draw order: MainCanvas's panels, then TopUICanvas's; null when none is open.</summary>
+        private static Transform TopPanel()
+        {
+            PanelManager panels = PanelManager.Instance;
+            return new[] { panels.mainCanvasRoot, panels.topUICanvasRoot }
+                .SelectMany(root => root.Cast<Transform>()).LastOrDefault(t => t.gameObject.activeInHierarchy);
+        }
+
+        private static bool Inside(Transform t, Transform root) => t != null && (t == root || Inside(t.parent, root));
 
         /// <summary>Presses at one world point, moves to the other over a few frames, releases.</summary>
         public void Swipe(Vector2 from, Vector2 to)
