@@ -7,13 +7,11 @@ namespace UnityEngine.Video
 {
     public enum VideoSource { VideoClip, Url }
 
-    public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
-
     /// <summary>
     /// Prints <c>[video] play URL</c> on Play, then <c>[video] missing URL</c> if there is no such file ("file://"
-    /// stripped; such a video never ends), else <c>[video] end URL</c> and loopPointReached on the frame step after
-    /// (a looping video fires it and keeps playing); <c>[video] stop URL</c> on Stop while playing. The end waits
-    /// while the player is disabled or inactive. MEC.Timing.Step delivers it (the engine's coroutine phase).
+    /// stripped; such a video never ends), else <c>[video] end URL</c> and loopPointReached on the frame step after;
+    /// <c>[video] stop URL</c> on Stop while playing. The end waits while the player is disabled or inactive.
+    /// Engine.Step delivers it.
     /// </summary>
     public class VideoPlayer : Behaviour
     {
@@ -21,9 +19,6 @@ namespace UnityEngine.Video
 
         public VideoSource source;
         public string url = string.Empty;
-        public bool playOnAwake = true;
-        public bool isLooping;
-        public VideoRenderMode renderMode;
 
         [field: NonSerialized] public event EventHandler loopPointReached;
 
@@ -62,11 +57,8 @@ namespace UnityEngine.Video
                 if (vp != null && (!vp.isActiveAndEnabled || Time.frameCount == vp._playFrame)) continue;
                 _pending.Remove(vp);
                 if (vp == null) continue; // destroyed
-                if (!vp.isLooping)
-                {
-                    vp._playing = false;
-                    Console.WriteLine("[video] end " + vp._playingUrl);
-                }
+                vp._playing = false;
+                Console.WriteLine("[video] end " + vp._playingUrl);
                 try { vp.loopPointReached?.Invoke(vp); }
                 catch (Exception e) { Engine.LogException(e); }
             }

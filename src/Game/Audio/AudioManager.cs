@@ -84,10 +84,9 @@ namespace Game.Audio
         }
 
         /// <summary>
-        /// channel is read as the sound channel (the plainest reading of the callers' -1, 1 and 2):
-        /// 0 to 2 name a fixed channel whose new sound cuts the one it was playing (the bomb uses 1,
-        /// the win or lose jingle 2); -1 takes a free channel, cutting the first one when all are
-        /// busy.
+        /// channel is the sound channel: 0 to 2 name a fixed channel whose new sound cuts the one it
+        /// was playing (the bomb uses 1, the win or lose jingle 2); -1 takes a free channel, cutting
+        /// the first one when all are busy.
         /// </summary>
         public void PlaySfx(string clipName, int channel = -1)
         {

@@ -135,7 +135,8 @@ namespace Game.FN
         protected override void OnGameStop()
         {
             // StopSpawn only kills the spawn loop, so it is called even on a spawner already
-            // destroyed with the scene (hence no Unity null check), or the loop would outlive it.
+            // destroyed with the scene (ReferenceEquals lets a destroyed one through), or the loop
+            // would outlive it.
             if (!ReferenceEquals(_unitSpawner, null)) _unitSpawner.StopSpawn();
             if (_blade != null) _blade.StopCutting();
         }

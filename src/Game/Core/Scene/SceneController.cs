@@ -51,7 +51,7 @@ namespace Game.Core.Scene
 
         /// <summary>
         /// Switching to the scene already loaded loads it again. While a switch asked with isLock
-        /// runs, other switches are ignored (the plainest reading of isLock).
+        /// runs, other switches are ignored.
         /// </summary>
         public void SwitchScene(string sceneName, object param = null, bool isLock = false)
         {
