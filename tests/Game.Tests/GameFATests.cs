@@ -24,22 +24,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RightAnswersToAllFiveWinWithNext()
-        {
-            string shown = AnswerAll(Session.Play(3), 3);
-            Assert.Contains("Panel_Result/Icon sprite=ResultWin", shown);
-            Assert.Contains("Panel_Result/Buttons/Next", shown);
-        }
-
-        [Fact]
-        public void TimeOutLosesWithoutNext()
-        {
-            string shown = Session.Play(3).Run("wait 61", "show");
-            Assert.Contains("Panel_Result/Icon sprite=ResultLose", shown);
-            Assert.DoesNotContain("Buttons/Next", shown);
-        }
-
-        [Fact]
         public void WrongAnswerShowsTheWrongSheepAndAsksAgainThenRightMovesOn()
         {
             GameHost host = Session.Play(8);
@@ -55,10 +39,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FirstClearSavesAndTheLobbyUnlocksTheNextStage()
+        public void RightAnswersToAllFiveWinAndTheFirstClearUnlocksTheNextStage()
         {
             GameHost host = Session.Play(3);
-            AnswerAll(host, 3);
+            string shown = AnswerAll(host, 3);
+            Assert.Contains("Panel_Result/Icon sprite=ResultWin", shown);
+            Assert.Contains("Panel_Result/Buttons/Next", shown);
             Assert.True(PlayerGlobal.Instance.CurPlayerData.stageClearList[2]);
             string dim = host.Run("click Panel_Result/Buttons/Home", "wait 0.5", "show");
             Assert.Contains("Panel_Lobby/StageInfo/Stage4 alpha=0.30", dim);

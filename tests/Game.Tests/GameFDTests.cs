@@ -17,20 +17,14 @@ namespace Game.Tests
         private static float TimeLeft => GameFDManager.Instance.timeCounter.curTimeLeft;
 
         [Fact]
-        public void FindingThreePuzzlesWins()
-        {
-            GameHost host = Session.Play(5);
-            Solve(host);
-            Assert.Contains("Result/Icon sprite=ResultWin", host.Run("wait 1", "show"));
-        }
-
-        [Fact]
         public void WarningStartsAtFiveSecondsAndTimeOutLoses()
         {
             GameHost host = Session.Play(5);
             Assert.DoesNotContain("Sheep", host.Run("wait 54.3", "show"));
             Assert.Contains("WarnTop", host.Run("wait 0.3", "show"));
-            Assert.Contains("Result/Icon sprite=ResultLose", host.Run("wait 6", "show"));
+            string shown = host.Run("wait 6", "show");
+            Assert.Contains("Result/Icon sprite=ResultLose", shown);
+            Assert.DoesNotContain("Buttons/Next", shown);
         }
 
         [Fact]
@@ -64,11 +58,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NextOnStageTenPlaysTheEndingWhoseHomeGoesToStageOne()
+        public void FindingThreePuzzlesWinsAndNextOnStageTenPlaysTheEndingWhoseHomeGoesToStageOne()
         {
             GameHost host = Session.Play(10);
             Solve(host);
-            string shown = host.Run("wait 1", "click Buttons/Next", "wait 2", "show");
+            Assert.Contains("Result/Icon sprite=ResultWin", host.Run("wait 1", "show"));
+            string shown = host.Run("click Buttons/Next", "wait 2", "show");
             Assert.Contains("Ending.mp4", shown);
             Assert.Contains("play Hero (loop)", shown);
             Assert.Contains("Panel_Ending/Website/Glow alpha=", shown);

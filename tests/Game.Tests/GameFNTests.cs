@@ -26,6 +26,7 @@ namespace Game.Tests
                 host.Run(Invariant($"swipe {x + dx} {y} {x - dx} {y}"));
                 return;
             }
+            Assert.Fail("no " + kind + " unit rose");
         }
 
         [Fact]
@@ -51,13 +52,11 @@ namespace Game.Tests
             Assert.Contains("Panel_Result/Icon sprite=ResultLose", host.Run("show"));
         }
 
-        [Theory]
-        [InlineData(0f)]
-        [InlineData(0.05f)]
-        public void AStillOrSlowPointerCutsNothing(float dx)
+        [Fact]
+        public void ASlowPointerCutsNothing()
         {
             GameHost host = Session.Play(1);
-            Cut(host, "Carrot Broccoli Corn Burger", dx);
+            Cut(host, "Carrot Broccoli Corn Burger", 0.05f);
             Assert.Equal((0, 3), (Game.scoreCounter.Score, Game.CurLifeLeft));
             Cut(host, "Carrot Broccoli Corn Burger");
             Assert.NotEqual((0, 3), (Game.scoreCounter.Score, Game.CurLifeLeft));

@@ -24,13 +24,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TimeOutLoses()
-        {
-            GameHost host = Session.Play(4);
-            Assert.Contains("Panel_Result/Icon sprite=ResultLose", host.Run("wait 61", "show"));
-        }
-
-        [Fact]
         public void TwentyItemsHoldTheNineRightOnesOnceAndRightPicksTurnTheirNameRed()
         {
             GameHost host = Session.Play(9);

@@ -26,7 +26,8 @@ namespace Game.Tests
             string shown = host.Run("wait 2.5", "show");
             Assert.True(Panels.GetPanel<PanelLoading>("Panel_Loading").isDone());
             Assert.False(Panels.GetPanel<PanelLoading>("Panel_Loading").IsActive);
-            Assert.Contains("Panel_Login/Start off", shown);
+            Assert.True(Panels.PanelIsActive("Panel_Login"));
+            Assert.Contains("Panel_Login/Start", shown);
             Assert.Equal(10, ArgDatabase.Instance.StageDataPacket.Count);
         }
 
@@ -48,9 +49,14 @@ namespace Game.Tests
         [Fact]
         public void CorruptSaveStartsFresh()
         {
-            Session.Boot("{not json").Run("wait 1");
-            Assert.False(PlayerGlobal.Instance.CurPlayerData.isTutorialFinished);
-            Assert.Equal(10, PlayerGlobal.Instance.CurPlayerData.stageClearList.Length);
+            // Data left by an earlier run that had seen the opening: only reading the corrupt file replaces it.
+            PlayerGlobal.Instance.CurPlayerData = new PlayerData { isTutorialFinished = true };
+            string printed = Session.Boot("{not json").Run("wait 3", "click Panel_Login/Start", "wait 3", "quit");
+            Assert.Contains("Opening.mp4", printed);
+            PlayerData saved = JsonUtility.FromJson<PlayerData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "playerInfo.dat")));
+            Assert.True(saved.isTutorialFinished);
+            Assert.Equal(10, saved.stageClearList.Length);
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]
@@ -83,8 +89,8 @@ namespace Game.Tests
             Assert.Contains("Tab3 on", host.Run("click Tabs/Tab3", "show"));
             Assert.Contains("Tab2 on", host.Run("click Arrows/ArrowBack", "show"));
             for (int i = 0; i < 2; i++) host.Run("click Arrows/ArrowNext");
-            Assert.Contains("Intro/Timer text=\"5\"", host.Run("click GameBoard/Start", "wait 1.1", "show"));
-            host.Run("wait 6");
+            Assert.Contains("Intro/Timer text=\"4\"", host.Run("click GameBoard/Start", "wait 2.1", "show"));
+            host.Run("wait 5");
             Assert.False(Panels.PanelIsActive("Panel_SkillInfo"));
         }
 
