@@ -26,7 +26,6 @@ namespace UnityEngine.EventSystems
     /// <summary>Input is delivered by whoever calls ExecuteEvents (the host).</summary>
     public class EventSystem : UIBehaviour
     {
-        public static EventSystem current { get; set; }
     }
 
     public static class ExecuteEvents

@@ -54,14 +54,14 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>Cells of cellSize, spacing apart, filled row by row from the top left inside the padding.</summary>
+    /// <summary>Cells of cellSize, spacing apart, constraintCount to a row, filled row by row from the top left inside the padding.</summary>
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+        public enum Constraint { FixedColumnCount }
 
         [SerializeField] protected Vector2 m_CellSize = new Vector2(100, 100);
         [SerializeField] protected Vector2 m_Spacing = Vector2.zero;
-        [SerializeField] protected Constraint m_Constraint = Constraint.Flexible;
+        [SerializeField] protected Constraint m_Constraint;
         [SerializeField] protected int m_ConstraintCount = 2;
 
         public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
@@ -77,11 +77,7 @@ namespace UnityEngine.UI
             List<RectTransform> children = rectChildren;
             int n = children.Count;
             if (n == 0) return;
-            int columns = m_Constraint == Constraint.FixedColumnCount ? m_ConstraintCount
-                : m_Constraint == Constraint.FixedRowCount ? Mathf.CeilToInt(n / (float)m_ConstraintCount)
-                : m_CellSize.x + m_Spacing.x <= 0f ? n
-                : Mathf.Max(1, Mathf.FloorToInt((rectTransform.rect.width - m_Padding.horizontal + m_Spacing.x + 0.001f) / (m_CellSize.x + m_Spacing.x)));
-            columns = Mathf.Clamp(columns, 1, n);
+            int columns = Mathf.Clamp(m_ConstraintCount, 1, n);
             int rows = Mathf.CeilToInt(n / (float)columns);
             float start = GetStartOffset(axis, axis == 0
                 ? columns * m_CellSize.x + (columns - 1) * m_Spacing.x

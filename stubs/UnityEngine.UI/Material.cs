@@ -9,8 +9,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader { get; set; }
-
-        public Material(Shader shader) { this.shader = shader; name = shader.name; }
+        public Material(Shader shader) { name = shader.name; }
     }
 }

@@ -10,12 +10,11 @@ namespace UnityEngine.UI
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
     }
 
-    /// <summary>value stays inside [minValue, maxValue] (whole with m_WholeNumbers), clamped again when the range changes.</summary>
+    /// <summary>value stays inside [minValue, maxValue], clamped again when the range changes.</summary>
     public class Slider : Selectable
     {
         [SerializeField] protected float m_MinValue = 0f;
         [SerializeField] protected float m_MaxValue = 1f;
-        [SerializeField] protected bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
 
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
@@ -28,7 +27,6 @@ namespace UnityEngine.UI
         void Set(float input)
         {
             m_Value = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) m_Value = Mathf.Round(m_Value);
         }
     }
 }

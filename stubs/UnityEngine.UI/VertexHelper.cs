@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UIVertex and UnityEngine.UI.VertexHelper, BaseMeshEffect: the vertex lists a Graphic builds and mesh effects rewrite.
+// Stand-in for Unity's UnityEngine.UIVertex and UnityEngine.UI.VertexHelper, BaseMeshEffect: the vertex lists mesh effects rewrite.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -8,9 +8,8 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Color32 color;
 
-        public static UIVertex simpleVert = new UIVertex { color = new Color32(255, 255, 255, 255) };
+        public static UIVertex simpleVert = new UIVertex();
     }
 }
 
@@ -49,18 +48,8 @@ namespace UnityEngine.UI
     public abstract class BaseMeshEffect : UIBehaviour
     {
         [NonSerialized] Graphic m_Graphic;
-        [NonSerialized] internal bool m_Disabling; // leaves this effect out of the rebuild its OnDisable asks for
 
         protected Graphic graphic => m_Graphic != null ? m_Graphic : m_Graphic = GetComponent<Graphic>();
-
-        void OnEnable() { if (graphic != null) graphic.SetVerticesDirty(); }
-
-        void OnDisable()
-        {
-            m_Disabling = true;
-            try { if (graphic != null) graphic.SetVerticesDirty(); }
-            finally { m_Disabling = false; }
-        }
 
         public abstract void ModifyMesh(VertexHelper vh);
     }
