@@ -12,13 +12,9 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected RectTransform m_Content;
         [SerializeField] protected RectTransform m_Viewport;
-        [SerializeField] protected bool m_Horizontal = true;
-        [SerializeField] protected bool m_Vertical = true;
 
         public RectTransform content { get => m_Content; set => m_Content = value; }
         public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
-        public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
-        public bool vertical { get => m_Vertical; set => m_Vertical = value; }
 
         public float verticalNormalizedPosition
         {
