@@ -9,8 +9,8 @@ namespace UnityEngine.EventSystems
     {
         public virtual bool IsActive() => isActiveAndEnabled;
 
-        // UI components need a RectTransform, as in Unity: a plain Transform is swapped for one when asked.
-        internal RectTransform EnsureRectTransform() => transform as RectTransform ?? (RectTransform)gameObject.AddComponent(typeof(RectTransform));
+        // UI components sit on objects that have a RectTransform (a prefab's UI objects and the code's).
+        internal RectTransform EnsureRectTransform() => (RectTransform)transform;
     }
 
     public interface IPointerClickHandler

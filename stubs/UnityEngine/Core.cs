@@ -12,9 +12,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Object
     {
@@ -42,8 +39,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
 
-        public static Object Instantiate(Object original) => Engine.Instantiate(original, null, false, null, null);
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent, false, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Instantiate(original, null, false, position, rotation);
 
@@ -55,7 +50,6 @@ namespace UnityEngine
         }
 
         public static Object FindObjectOfType(Type type) => Engine.AllLiveObjects().SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     }
 
     public sealed class GameObject : Object
@@ -69,9 +63,7 @@ namespace UnityEngine
         [NonSerialized] internal int sceneHandle;
 
         public string tag = "Untagged";
-        public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, Type.EmptyTypes) { }
         public GameObject(string name, params Type[] components) : this(name, false, components) { }
 
@@ -94,7 +86,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !isAsset && !destroyed && activeSelfFlag && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => new SceneManagement.Scene(_transform.root.gameObject.sceneHandle);
 
         public void SetActive(bool value)
         {
@@ -103,17 +94,10 @@ namespace UnityEngine
             if (!isAsset) Engine.RefreshActive(this);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform))
-            {
-                if (!(_transform is RectTransform)) Engine.SwapToRect(this);
-                return _transform;
-            }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
@@ -140,10 +124,8 @@ namespace UnityEngine
             foreach (Transform child in go._transform.children.ToArray()) Collect(child.gameObject, includeInactive, result);
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
+        public void SendMessage(string methodName, object value)
         {
             foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().ToArray())
             {
@@ -160,14 +142,12 @@ namespace UnityEngine
         public Transform transform => _gameObject._transform;
         public override string name { get => _gameObject.name; set => _gameObject.name = value; }
         public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
-        public bool CompareTag(string t) => _gameObject.tag == t;
 
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => _gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -490,7 +470,6 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name, true, source._transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
             go.activeSelfFlag = source.activeSelfFlag;
             go.tag = source.tag;
-            go.layer = source.layer;
             source._transform.CopyLocalTo(go._transform);
             map[source] = go;
             map[source._transform] = go._transform;
@@ -555,19 +534,6 @@ namespace UnityEngine
                 default:
                     return value;
             }
-        }
-
-        internal static void SwapToRect(GameObject go)
-        {
-            Transform old = go._transform;
-            RectTransform rt = new RectTransform { gameObject = go };
-            old.CopyLocalTo(rt);
-            rt.parentTransform = old.parentTransform;
-            if (old.parentTransform != null) old.parentTransform.children[old.parentTransform.children.IndexOf(old)] = rt;
-            rt.children.AddRange(old.children);
-            foreach (Transform c in rt.children) c.parentTransform = rt;
-            go.components[go.components.IndexOf(old)] = rt;
-            go._transform = rt;
         }
         #endregion
     }

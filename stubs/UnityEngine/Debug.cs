@@ -6,11 +6,8 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogFormat(string format, params object[] args) => Console.Error.WriteLine(format, args);
         public static void LogWarning(object message) => Console.Error.WriteLine("warning: " + message);
-        public static void LogError(object message) => Console.Error.WriteLine("error: " + message);
-        public static void LogException(Exception exception) => Engine.LogException(exception);
     }
 }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public bool isKinematic;
         [NonSerialized] private Vector2 _force;
         [NonSerialized] private float _torque;
@@ -38,8 +37,8 @@ namespace UnityEngine
                 _torque = 0;
                 return;
             }
-            velocity += _force / mass * Time.fixedDeltaTime + Physics2D.gravity * gravityScale * dt;
-            angularVelocity += _torque / mass * Time.fixedDeltaTime * Mathf.Rad2Deg;
+            velocity += _force * Time.fixedDeltaTime + Physics2D.gravity * gravityScale * dt;
+            angularVelocity += _torque * Time.fixedDeltaTime * Mathf.Rad2Deg;
             _force = Vector2.zero;
             _torque = 0;
             transform.position += (Vector3)(velocity * dt);
@@ -50,7 +49,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
     }
 
@@ -58,7 +56,7 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
 
-        internal Vector2 center => transform.TransformPoint(offset);
+        internal Vector2 center => transform.position;
         internal float worldRadius => radius * Mathf.Max(Mathf.Abs(transform.lossyScale.x), Mathf.Abs(transform.lossyScale.y));
     }
 
@@ -85,8 +83,8 @@ namespace UnityEngine
                     (int, int) key = (a.GetInstanceID(), b.GetInstanceID());
                     now.Add(key);
                     if (_contacts.Contains(key)) continue;
-                    a.gameObject.SendMessage("OnTriggerEnter2D", b, SendMessageOptions.DontRequireReceiver);
-                    b.gameObject.SendMessage("OnTriggerEnter2D", a, SendMessageOptions.DontRequireReceiver);
+                    a.gameObject.SendMessage("OnTriggerEnter2D", b);
+                    b.gameObject.SendMessage("OnTriggerEnter2D", a);
                 }
             }
             _contacts = now;

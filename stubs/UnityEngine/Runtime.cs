@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -88,7 +87,6 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         private float aspect => (float)Screen.width / Screen.height;
 
@@ -107,15 +105,9 @@ namespace UnityEngine
         }
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-    }
-
-    public sealed class SpriteRenderer : Renderer
+    public sealed class SpriteRenderer : Component
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     #region Assets
@@ -126,7 +118,6 @@ namespace UnityEngine
     }
 
     public class Texture : Object { public int width, height; }
-    public class RenderTexture : Texture { }
 
     /// <summary>A blank sprite: only its name.</summary>
     public sealed class Sprite : Object
@@ -143,9 +134,8 @@ namespace UnityEngine
     #endregion
 
     /// <summary>
-    /// Unity's JsonUtility rules: public and [SerializeField] fields of primitives, strings, enums,
-    /// arrays, lists and [Serializable] classes; a missing field keeps its value; bad JSON throws
-    /// ArgumentException.
+    /// Unity's JsonUtility rules for what the save data holds: public and [SerializeField] fields of
+    /// bools and bool arrays; a missing field keeps its value; bad JSON throws ArgumentException.
     /// </summary>
     public static class JsonUtility
     {
@@ -193,27 +183,12 @@ namespace UnityEngine
         {
             try
             {
-                if (t == typeof(string)) return v.ValueKind == JsonValueKind.Null ? null : v.GetString();
                 if (t == typeof(bool)) return v.GetBoolean();
-                if (t.IsEnum) return Enum.ToObject(t, v.GetInt32());
-                if (t.IsPrimitive) return Convert.ChangeType(v.GetDouble(), t, CultureInfo.InvariantCulture);
-                if (t.IsArray)
-                {
-                    Type et = t.GetElementType();
-                    JsonElement[] items = v.EnumerateArray().ToArray();
-                    Array arr = Array.CreateInstance(et, items.Length);
-                    for (int i = 0; i < items.Length; i++) arr.SetValue(Read(items[i], et), i);
-                    return arr;
-                }
-                if (typeof(IList).IsAssignableFrom(t) && t.IsGenericType)
-                {
-                    IList list = (IList)Activator.CreateInstance(t);
-                    foreach (JsonElement item in v.EnumerateArray()) list.Add(Read(item, t.GetGenericArguments()[0]));
-                    return list;
-                }
-                object obj = Activator.CreateInstance(t, true);
-                Fill(v, obj);
-                return obj;
+                Type et = t.GetElementType();
+                JsonElement[] items = v.EnumerateArray().ToArray();
+                Array arr = Array.CreateInstance(et, items.Length);
+                for (int i = 0; i < items.Length; i++) arr.SetValue(Read(items[i], et), i);
+                return arr;
             }
             catch (InvalidOperationException ex)
             {
@@ -226,12 +201,7 @@ namespace UnityEngine
             switch (value)
             {
                 case null: sb.Append("null"); return;
-                case string s: sb.Append(JsonSerializer.Serialize(s)); return;
                 case bool b: sb.Append(b ? "true" : "false"); return;
-                case Enum en: sb.Append(Convert.ToInt32(en)); return;
-                case float f: sb.Append(f.ToString("R", CultureInfo.InvariantCulture)); return;
-                case double d: sb.Append(d.ToString("R", CultureInfo.InvariantCulture)); return;
-                case IConvertible c when value.GetType().IsPrimitive: sb.Append(c.ToString(CultureInfo.InvariantCulture)); return;
                 case IEnumerable items:
                     sb.Append('[');
                     bool first = true;

@@ -4,7 +4,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Keys (any case): x, y, z, position, rotation, color, alpha, time (default 1), easetype (linear, easeInCubic,
+// Keys (any case): y, rotation, color, alpha, time (default 1), easetype (linear, easeInCubic,
 // else easeOutExpo), looptype pingPong (never completes), onupdate/oncomplete sent by name to *target or this
 // object. Color tweens change every Graphic below the object. A new tween of the same kind replaces the old one.
 public class iTween : MonoBehaviour
@@ -80,10 +80,9 @@ public class iTween : MonoBehaviour
             });
             return;
         }
-        string key = _kind == Kind.Move ? "position" : "rotation";
         _from = _kind == Kind.Move ? transform.position : transform.eulerAngles;
-        _to = _args[key] is Vector3 v ? v : _from;
-        _to = new Vector3(Float("x", _to.x), Float("y", _to.y), Float("z", _to.z));
+        _to = _args["rotation"] is Vector3 v ? v : _from;
+        _to = new Vector3(_to.x, Float("y", _to.y), _to.z);
     }
 
     void Apply(float t)
