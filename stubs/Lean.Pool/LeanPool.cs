@@ -24,7 +24,6 @@ namespace Lean.Pool
         /// <summary>A new clone is woken active at the scene root first, so its Awake has run even under an inactive parent.</summary>
         public GameObject Spawn(Vector3 position, Quaternion rotation, Transform parent, object value)
         {
-            Prune();
             GameObject clone;
             if (_despawned.Count > 0)
             {
@@ -75,14 +74,6 @@ namespace Lean.Pool
         {
             foreach (var d in _delayed.ToArray())
                 if (_delayed.Contains(d) && (d.Left -= Time.deltaTime) <= 0f) DespawnNow(d.Clone);
-        }
-
-        // Forgets clones destroyed from outside.
-        void Prune()
-        {
-            _spawned.RemoveAll(c => c == null);
-            _despawned.RemoveAll(c => c == null);
-            _delayed.RemoveAll(d => d.Clone == null);
         }
     }
 }

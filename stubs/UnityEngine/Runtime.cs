@@ -117,8 +117,6 @@ namespace UnityEngine
         public string text { get; }
     }
 
-    public class Texture : Object { public int width, height; }
-
     /// <summary>A blank sprite: only its name.</summary>
     public sealed class Sprite : Object
     {

@@ -81,7 +81,7 @@ public class iTween : MonoBehaviour
             return;
         }
         _from = _kind == Kind.Move ? transform.position : transform.eulerAngles;
-        _to = _args["rotation"] is Vector3 v ? v : _from;
+        _to = _kind == Kind.Rotate && _args["rotation"] is Vector3 v ? v : _from;
         _to = new Vector3(_to.x, Float("y", _to.y), _to.z);
     }
 
