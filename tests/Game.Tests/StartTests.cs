@@ -35,6 +35,7 @@ namespace Game.Tests
         public void FirstStartPlaysTheOpeningOnceAndSaves()
         {
             GameHost host = Session.Boot();
+            Assert.Contains("blocked by Panel_Loading", host.Run("wait 0.4", "click Panel_Login/Start"));
             string first = host.Run("wait 3", "click Panel_Login/Start", "wait 3", "quit");
             Assert.Contains("Opening.mp4", first);
             string dir = Application.persistentDataPath;
