@@ -8,9 +8,6 @@ namespace UnityEngine.EventSystems
     public abstract class UIBehaviour : MonoBehaviour
     {
         public virtual bool IsActive() => isActiveAndEnabled;
-
-        // UI components sit on objects that have a RectTransform (a prefab's UI objects and the code's).
-        internal RectTransform EnsureRectTransform() => (RectTransform)transform;
     }
 
     public interface IPointerClickHandler

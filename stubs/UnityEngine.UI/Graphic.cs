@@ -9,15 +9,11 @@ namespace UnityEngine.UI
         [SerializeField] protected Material m_Material;
         [SerializeField] protected Color m_Color = Color.white;
 
-        public Color color
-        {
-            get => m_Color;
-            set { if (!m_Color.Equals(value)) { m_Color = value; SetVerticesDirty(); } }
-        }
+        public Color color { get => m_Color; set => m_Color = value; }
 
         public Material material { get => m_Material; set => m_Material = value; }
 
-        public RectTransform rectTransform => EnsureRectTransform();
+        public RectTransform rectTransform => (RectTransform)transform;
 
         public void SetVerticesDirty() { }
     }

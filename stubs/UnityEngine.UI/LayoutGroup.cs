@@ -12,7 +12,7 @@ namespace UnityEngine.UI
 
         public RectOffset padding { get => m_Padding; set => m_Padding = value; }
 
-        protected RectTransform rectTransform => EnsureRectTransform();
+        protected RectTransform rectTransform => (RectTransform)transform;
 
         /// <summary>The child RectTransforms active in the hierarchy, in sibling order.</summary>
         protected List<RectTransform> rectChildren

@@ -39,7 +39,7 @@ namespace UnityEngine.UI
         // How far the viewport's bottom is above the content's, and how much taller the content is, in the content parent's space.
         float Below(out float hidden)
         {
-            RectTransform view = m_Viewport != null ? m_Viewport : EnsureRectTransform();
+            RectTransform view = m_Viewport != null ? m_Viewport : (RectTransform)transform;
             Rect vr = view.rect, cr = m_Content.rect;
             Vector3 a = view.TransformPoint(new Vector3(vr.xMin, vr.yMin)), b = view.TransformPoint(new Vector3(vr.xMax, vr.yMax));
             Transform space = m_Content.parent;

@@ -7,8 +7,8 @@ namespace UnityEngine.UI
         [SerializeField] protected int m_FontSize = 14;
         [SerializeField] protected TextAnchor m_Alignment = TextAnchor.UpperLeft;
 
-        public string text { get => m_Text; set { if (m_Text != (value ?? "")) { m_Text = value ?? ""; SetVerticesDirty(); } } }
-        public int fontSize { get => m_FontSize; set { if (m_FontSize != value) { m_FontSize = value; SetVerticesDirty(); } } }
-        public TextAnchor alignment { get => m_Alignment; set { if (m_Alignment != value) { m_Alignment = value; SetVerticesDirty(); } } }
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
+        public int fontSize { get => m_FontSize; set => m_FontSize = value; }
+        public TextAnchor alignment { get => m_Alignment; set => m_Alignment = value; }
     }
 }
