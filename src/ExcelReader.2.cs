@@ -13,7 +13,7 @@ public class ExcelReader {
 	/// becomes "Assets/Design/Json/Quiz"; Resources.Load takes no extension.
 	/// </summary>
 	public static void ReadXLSX(string path) {
-		string fileName = path.Replace("/Design/",DESIGN_ROOT_PATH);
+		string fileName = path.Replace("/Design/","/" + DESIGN_ROOT_PATH);
 		string temp = fileName.Replace(".xlsx", string.Empty);
 
 		path = temp;

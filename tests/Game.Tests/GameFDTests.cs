@@ -1,8 +1,12 @@
+using System.Globalization;
 using System.Linq;
+using Game.Common;
 using Game.Core.Panel;
 using Game.FD;
 using Game.Player;
 using Host;
+using LitJson;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -54,6 +58,26 @@ namespace Game.Tests
                 int[] ids = Enumerable.Range(0, 3).Select(_ => handler.GetSpawnQuestionData().dID).ToArray();
                 Assert.Equal(3, ids.Distinct().Count());
                 Assert.True(handler.AllFinished);
+            }
+        }
+
+        [Fact]
+        public void SpotPositionsReadTheSameWhereTheDecimalSeparatorIsAComma()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                ArgDatabase.Instance.ResetDataBase();
+                ArgDatabase.SetArgData("GameFD", JsonMapper.ToObject("[\"5\",\"1\",\"L\",\"R\",\"12.5,-3\",\"0,0\",\"1,1\"]"));
+                Assert.Equal(new Vector2(12.5f, -3f), ArgDatabase.Instance.GameFDDataPacket[5][0].posList[0]);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 

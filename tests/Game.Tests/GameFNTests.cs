@@ -60,6 +60,8 @@ namespace Game.Tests
             Assert.Equal((0, 3), (Game.scoreCounter.Score, Game.CurLifeLeft));
             Cut(host, "Carrot Broccoli Corn Burger");
             Assert.NotEqual((0, 3), (Game.scoreCounter.Score, Game.CurLifeLeft));
+            // A steady swipe starts the slice sound as the trail appears, not every other frame after.
+            Assert.InRange(Regex.Matches(host.Run("swipe -5 -4 5 -4"), "play Slice\n").Count, 1, 2);
         }
     }
 }

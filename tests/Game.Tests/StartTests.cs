@@ -29,6 +29,14 @@ namespace Game.Tests
             Assert.True(Panels.PanelIsActive("Panel_Login"));
             Assert.Contains("Panel_Login/Start", shown);
             Assert.Equal(10, ArgDatabase.Instance.StageDataPacket.Count);
+            // Once hidden, the loading screen stops rocking its logo.
+            Transform logo = Panels.GetPanel<PanelLoading>("Panel_Loading").transform.Find("LoadingBar/Logo");
+            float tilt = logo.localEulerAngles.z;
+            for (int i = 0; i < 4; i++)
+            {
+                host.Run("wait 0.1");
+                Assert.Equal(tilt, logo.localEulerAngles.z);
+            }
         }
 
         [Fact]

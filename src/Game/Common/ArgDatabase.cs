@@ -8,6 +8,7 @@ using Game.Stage;
 using LitJson;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Game.Common
@@ -250,13 +251,12 @@ namespace Game.Common
                     fdData.posList = new List<Vector2>();
 
                     // Columns 4 to 6 each hold one "x,y" pair; for example "12.5,-3" gives
-                    // Vector2(12.5, -3). float.Parse follows the current culture's decimal
-                    // separator.
+                    // Vector2(12.5, -3), whatever the current culture's decimal separator.
                     for (int i = 4; i < 7; i++)
                     {
                         string[] pos = columnData[i].ToString().Split(',');
 
-                        fdData.posList.Add(new Vector2(float.Parse(pos[0]), float.Parse(pos[1])));
+                        fdData.posList.Add(new Vector2(float.Parse(pos[0], CultureInfo.InvariantCulture), float.Parse(pos[1], CultureInfo.InvariantCulture)));
                     }
 
                     int key6 = int.Parse(columnData[0].ToString());

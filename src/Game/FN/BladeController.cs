@@ -81,7 +81,7 @@ namespace Game.FN
                 isSfxPlayed = true;
                 AudioManager.Instance.PlaySfx("Slice");
             }
-            else if (cuttingVelocity < 0.02)
+            else if (cuttingVelocity < 0.005)
             {
                 isSfxPlayed = false;
             }

@@ -112,16 +112,15 @@ namespace Game.Scene
         
         private IEnumerator<float> preloadJSON()
         {
-            // These calls only start the loads and do not wait, so they run in parallel and this
-            // step ends at once.
-            Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("Stage")));
-            Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("SkillInfo")));
-            Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFN")));
-            Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFC")));
-            Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFA")));
-            Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFD")));
-            Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFS")));
-            Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFS_Question")));
+            // Each table is loaded before the next one starts.
+            yield return Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("Stage")));
+            yield return Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("SkillInfo")));
+            yield return Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFN")));
+            yield return Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFC")));
+            yield return Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFA")));
+            yield return Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFD")));
+            yield return Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFS")));
+            yield return Timing.WaitUntilDone(Timing.RunCoroutine(ExcelReader.LoadJSONAsync("GameFS_Question")));
             yield break;
         }
 

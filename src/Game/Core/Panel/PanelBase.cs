@@ -42,7 +42,7 @@ namespace Game.Core.Panel {
         public void SetActive(bool active, object value = null) {
             OnSetActive(active, value);
 
-            if (active != this.gameObject.activeInHierarchy) {
+            if (active != this.gameObject.activeSelf) {
                 // The shared manager is cached on first activation; before that, enable and
                 // disable hooks stay silent.
                 if(_panelManager == null) {

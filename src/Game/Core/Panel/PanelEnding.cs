@@ -64,7 +64,7 @@ namespace Game.Core.Panel {
         }
 
         protected override void OnPanelDestroy() {
-
+            Destroy(_spBtnEffect.material);
         }
         //-----------------------------Private-----------------------------
         private void InitEventListener() {

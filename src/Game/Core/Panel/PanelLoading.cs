@@ -71,7 +71,7 @@ namespace Game.Core.Panel {
             if (_LoadMode == LoadingMode.LoadingBar) {
                 ResetProgress();
                 MEC.Timing.RunCoroutine(DoLoadingBarLoading(), "loading");
-                MEC.Timing.RunCoroutine(DoPanelUpdate());
+                MEC.Timing.RunCoroutine(DoPanelUpdate(), "loading");
                 
             } else if (_LoadMode == LoadingMode.Instant) {
                 MEC.Timing.RunCoroutine(DoInstantLoading(), "loading");
@@ -156,8 +156,7 @@ namespace Game.Core.Panel {
         }
 
         /// <summary>
-        /// Stops the coroutines tagged "loading"; DoPanelUpdate is untagged and ends on its own
-        /// once isShow is false.
+        /// Stops the coroutines tagged "loading": the animations and DoPanelUpdate.
         /// </summary>
         protected override void OnPanelDisable() {
             Timing.KillCoroutines("loading");
@@ -187,7 +186,7 @@ namespace Game.Core.Panel {
             yield return Timing.WaitForSeconds(0.3f);
             ResetLoadingBar();
             yield return Timing.WaitForSeconds(0.3f);
-            Timing.RunCoroutine(DoLoadingBarLoading());
+            Timing.RunCoroutine(DoLoadingBarLoading(), "loading");
         }
 
         /// <summary>
@@ -202,7 +201,7 @@ namespace Game.Core.Panel {
             yield return Timing.WaitForSeconds(0.5f);
             uiLoadingDots[2].transform.gameObject.SetActive(true);
             yield return Timing.WaitForSeconds(0.5f);
-            Timing.RunCoroutine(DoInstantLoading());
+            Timing.RunCoroutine(DoInstantLoading(), "loading");
         }
 
         /// <summary>
