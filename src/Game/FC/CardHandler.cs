@@ -17,7 +17,7 @@ namespace Game.FC
         public CardData CardData => _cardData;
         private CardData _cardData;
 
-        private float durtation = 0.3f;
+        private float duration = 0.3f;
         private const float FLIP_CHANGE_DEGREE = 90f;
         private const float FLIP_LIMIT_DEGREE = 180f;
 
@@ -56,7 +56,7 @@ namespace Game.FC
         {
             // flipFactor flips the comparison so the sprite swap fires past 90 degrees on the way
             // to 180 and below 90 on the way back to 0.
-            if (flipFactor * transform.eulerAngles.y >= flipFactor * FLIP_CHANGE_DEGREE) SwitchCardSOrder();
+            if (flipFactor * transform.eulerAngles.y >= flipFactor * FLIP_CHANGE_DEGREE) SwitchCardFace();
         }
 
         private void OnCompleteFlip()
@@ -79,7 +79,7 @@ namespace Game.FC
             GameFCManager.Instance.curGameFCState = GameFCManager.eGameFCState.GameStart;
         }
 
-        private void SwitchCardSOrder()
+        private void SwitchCardFace()
         {
             // The image is counter-rotated 180 while the card is turned so the sprite is not drawn
             // mirrored.
@@ -152,10 +152,10 @@ namespace Game.FC
             isAnimationProcessing = true;
             GameFCManager.Instance.curGameFCState = GameFCManager.eGameFCState.GameWaitting;
             // Target is 180 when face-down and 0 when face-up, giving a half turn either way.
-            var quaternion = isFaceUp ? 0 : FLIP_LIMIT_DEGREE;
+            var targetDegree = isFaceUp ? 0 : FLIP_LIMIT_DEGREE;
             iTween.RotateTo(gameObject,
-                iTween.Hash("rotation", new Vector3(0, quaternion, 0), "onupdate", "OnUpdateFlip", "oncomplete",
-                    isShowOnly ? "ReverseCardState" : "OnCompleteFlip", "time", durtation, "easetype", "linear"));
+                iTween.Hash("rotation", new Vector3(0, targetDegree, 0), "onupdate", "OnUpdateFlip", "oncomplete",
+                    isShowOnly ? "ReverseCardState" : "OnCompleteFlip", "time", duration, "easetype", "linear"));
         }
     }
     

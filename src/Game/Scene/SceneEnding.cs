@@ -49,7 +49,7 @@ namespace Game.Scene
     {
         #region MemberVariables
 
-        private const string ENDING_VIEDEO    = "Ending.mp4";
+        private const string ENDING_VIDEO    = "Ending.mp4";
         #endregion Member Variables
         public SceneEnding() : base() {}
         #region SceneBase Override
@@ -99,7 +99,7 @@ namespace Game.Scene
             // very short video cannot end unobserved.
             PanelManager.Instance.GetPanel<PanelVP>("Panel_VP").AddVPFinishEvent(VPCallBack);
             
-            PanelManager.Instance.SetPanelActive("Panel_VP",true,ENDING_VIEDEO);
+            PanelManager.Instance.SetPanelActive("Panel_VP",true,ENDING_VIDEO);
             // The loading screen is dropped only after the video panel is up, so nothing blank
             // shows in between.
             PanelManager.Instance.GetPanel<PanelLoading>("Panel_Loading").isLoading = false;

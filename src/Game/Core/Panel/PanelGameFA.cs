@@ -120,7 +120,7 @@ namespace Game.Core.Panel {
         }
 
         protected override void OnPanelEnable() {
-            IntiResultEventListener();
+            InitResultEventListener();
 
             ResetPanelGameFA();
         }
@@ -144,7 +144,7 @@ namespace Game.Core.Panel {
         /// Panel_Result is shared by all mini-games, so its retry, next and lobby callbacks are
         /// rebound to this game each time the panel is enabled.
         /// </summary>
-        private void IntiResultEventListener() {
+        private void InitResultEventListener() {
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnRetry = GameFAManager.Instance.GameFARetry;
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnNext = GameFAManager.Instance.GameFANext;
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnGoLobby = GameFAManager.Instance.GameFAGoLobby;

@@ -145,7 +145,7 @@ namespace Game.Core.Panel
             isWarningTime = false;
             isChecking = false;
 
-            IntiResultEventListener();
+            InitResultEventListener();
         }
 
         protected override void OnPanelDisable() {
@@ -168,7 +168,7 @@ namespace Game.Core.Panel
             }
         }
 
-        private void IntiResultEventListener() {
+        private void InitResultEventListener() {
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnRetry = GameFDManager.Instance.GameFDRetry;
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnNext = GameFDManager.Instance.GameFDNext;
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnGoLobby = GameFDManager.Instance.GameFDGoLobby;

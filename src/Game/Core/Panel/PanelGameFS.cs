@@ -137,7 +137,7 @@ namespace Game.Core.Panel
 
         protected override void OnPanelEnable()
         {
-            IntiResultEventListener();
+            InitResultEventListener();
         }
 
         protected override void OnPanelDisable()
@@ -148,7 +148,7 @@ namespace Game.Core.Panel
         {
         }
 
-        private void IntiResultEventListener()
+        private void InitResultEventListener()
         {
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnRetry = GameFSManager.Instance.GameFSRetry;
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnNext = GameFSManager.Instance.GameFSNext;

@@ -178,11 +178,11 @@ namespace Game.Core.Panel {
                 return;
             }
             AudioManager.Instance.PlaySfx("Button");
-            bool isTail = (bool)EventTriggerListener.Get(btn).parameter;
-            SwtichStageID(isTail);
+            bool isNext = (bool)EventTriggerListener.Get(btn).parameter;
+            SwitchStageID(isNext);
         }
 
-        private void SwtichStageID (bool isNext) {
+        private void SwitchStageID(bool isNext) {
             _prevStageID = _curStageID;
             // Stage IDs stay between 1 and 10; pressing back on stage 1 keeps it at 1.
             _curStageID = Mathf.Clamp(isNext ? _curStageID + 1 : _curStageID - 1, 1, 10);

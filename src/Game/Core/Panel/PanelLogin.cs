@@ -12,7 +12,7 @@ namespace Game.Core.Panel {
     /// </summary>
     public class PanelLogin : PanelBase {
 
-        private const string TUTORIAL_VIEDEO = "Opening.mp4";
+        private const string TUTORIAL_VIDEO = "Opening.mp4";
 
         #region SerializeField
 
@@ -91,7 +91,7 @@ namespace Game.Core.Panel {
                 // The callback is registered before the video panel is shown, so the end of the
                 // video is always caught.
                 PanelManager.Instance.GetPanel<PanelVP>("Panel_VP").AddVPFinishEvent(VPCallBack);
-                PanelManager.Instance.SetPanelActive("Panel_VP", true, TUTORIAL_VIEDEO);
+                PanelManager.Instance.SetPanelActive("Panel_VP", true, TUTORIAL_VIDEO);
             } else {
                 Game.Core.Scene.SceneController.Instance.SwitchScene("Lobby", null, true);
             }

@@ -93,19 +93,19 @@ namespace Game.Core.Panel
         {
             if (_btnRetry != null)
             {
-                EventTriggerListener.Get(_btnRetry.gameObject).onClick = OnClikcRetry;
+                EventTriggerListener.Get(_btnRetry.gameObject).onClick = OnClickRetry;
             }
             if (_btnNext != null)
             {
-                EventTriggerListener.Get(_btnNext.gameObject).onClick = OnClikcNext;
+                EventTriggerListener.Get(_btnNext.gameObject).onClick = OnClickNext;
             }
             if (_btnGoLobby != null)
             {
-                EventTriggerListener.Get(_btnGoLobby.gameObject).onClick = OnClikGoLobby;
+                EventTriggerListener.Get(_btnGoLobby.gameObject).onClick = OnClickGoLobby;
             }
         }
 
-        private void OnClikcRetry(GameObject btn)
+        private void OnClickRetry(GameObject btn)
         {
             // isShowing blocks clicks during the reveal and, once set after a click, any second
             // click until the panel is shown again.
@@ -118,7 +118,7 @@ namespace Game.Core.Panel
                 isShowing = true;
             }
         }
-        private void OnClikcNext(GameObject btn)
+        private void OnClickNext(GameObject btn)
         {
             if (OnNext != null && !isShowing)
             {
@@ -129,7 +129,7 @@ namespace Game.Core.Panel
                 isShowing = true;
             }
         }
-        private void OnClikGoLobby(GameObject btn)
+        private void OnClickGoLobby(GameObject btn)
         {
             if (OnGoLobby != null && !isShowing)
             {
