@@ -14,11 +14,8 @@ public class ExcelReader {
 	/// </summary>
 	public static void ReadXLSX(string path) {
 		string fileName = path.Replace("/Design/","/" + DESIGN_ROOT_PATH);
-		string temp = fileName.Replace(".xlsx", string.Empty);
 
-		path = temp;
-
-		LoadJSONAtPath(path);
+		LoadJSONAtPath(fileName.Replace(".xlsx", string.Empty));
 	}
 
 	public static bool LoadJSONAtPath(string path) {

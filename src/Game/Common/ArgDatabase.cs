@@ -131,7 +131,7 @@ namespace Game.Common
 
                     // True only when the cell is exactly "○"; any other text or blank counts as a
                     // wrong unit.
-                    fData.isCorrectUnit = (columnData[5].ToString() == "○") ? true : false;
+                    fData.isCorrectUnit = columnData[5].ToString() == "○";
 
                     // Column 0 is the group key. The first row of a group creates its list, and
                     // later rows append to it.

@@ -40,13 +40,12 @@ namespace Game.FC
 
             // Holds each ID twice, so the list length should equal _cardAmount for the loop below
             // to draw every entry exactly once.
-            var randomIDPair = GameFCManager.Instance.GetRandomTwiceSequence(_cardAmount);
-            _cardTypeList.AddRange(randomIDPair);
+            _cardTypeList.AddRange(GameFCManager.Instance.GetRandomTwiceSequence(_cardAmount));
         }
 
         private void SpawnCards()
         {
-            var spawnPos = PanelManager.Instance.GetPanel<PanelGameFC>("Panel_GameFC").gridCardRoot.transform;
+            var spawnPos = PanelManager.Instance.GetPanel<PanelGameFC>("Panel_GameFC").gridCardRoot;
 
             for (var i = 0; i < _cardAmount; i++)
             {

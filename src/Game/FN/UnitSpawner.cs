@@ -55,7 +55,7 @@ namespace Game.FN
                 GameObject spawnedFruit = GameFNManager.Instance.spawnPool.Spawn(spawnPoint.position, spawnPoint.rotation, spawnPoint, data);
 
                 // Every unit is despawned 2.2 s after launch, whether or not it was sliced.
-                GameFNManager.Instance.spawnPool.Despawn(spawnedFruit.gameObject, 2.2f);
+                GameFNManager.Instance.spawnPool.Despawn(spawnedFruit, 2.2f);
             }
         }
     }

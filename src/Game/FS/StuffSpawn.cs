@@ -62,13 +62,9 @@ namespace Game.FS
 
         public string GetQuestionData(int id)
         {
-            string re = string.Empty;
-
             // On a struct list, Find returns a default value when no sqID matches, so the result
             // is then null.
-            re = spawnQuestionDataPacket.Find(x => x.sqID == id).question;
-
-            return re;
+            return spawnQuestionDataPacket.Find(x => x.sqID == id).question;
         }
 
         private void CreateRandomStuffList()

@@ -86,7 +86,7 @@ namespace Game.Core.Panel {
 
             // The mask blocks the panel's input while the web view is open; closing hides it
             // again.
-            _goWebMask.gameObject.SetActive(true);
+            _goWebMask.SetActive(true);
 
             Timing.RunCoroutine(WebViewController.Instance.ShowWebView());
         }
@@ -94,7 +94,7 @@ namespace Game.Core.Panel {
         private void OnClickCloseWebView(GameObject btn) {
             AudioManager.Instance.PlaySfx("Button");
 
-            _goWebMask.gameObject.SetActive(false);
+            _goWebMask.SetActive(false);
 
             WebViewController.Instance.CloseWebView();
         }

@@ -79,12 +79,10 @@ namespace Game.Core.Panel
             // int.Parse throws if index 3 is not a digit or the code is shorter than 4 characters.
             int isRed = (int.Parse(answer.Substring(3, 1)) == 1) ? 0 : 1;
             int index = int.Parse(answer.Remove(0, 5)) - 1;
-            string mode = _lbQuestion.text;
             string target = _answerList[isRed][index];
             // string.Replace wraps every occurrence of the name in the question text, not just the
             // first.
-            mode = mode.Replace(target, string.Format("<color=#ff0000ff>{0}</color>", target));
-            _lbQuestion.text = mode;
+            _lbQuestion.text = _lbQuestion.text.Replace(target, string.Format("<color=#ff0000ff>{0}</color>", target));
         }
 
         /// <summary>

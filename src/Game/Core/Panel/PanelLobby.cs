@@ -151,14 +151,14 @@ namespace Game.Core.Panel {
                 return;
             }
             AudioManager.Instance.PlaySfx("Button");
-            _goWebMask.gameObject.SetActive(true);
+            _goWebMask.SetActive(true);
             Timing.RunCoroutine(WebViewController.Instance.ShowWebView());
         }
 
         private void OnClickCloseWebSite(GameObject btn)
         {
             AudioManager.Instance.PlaySfx("Button");
-            _goWebMask.gameObject.SetActive(false);
+            _goWebMask.SetActive(false);
             WebViewController.Instance.CloseWebView();
         }
 
@@ -218,7 +218,7 @@ namespace Game.Core.Panel {
             _spStageInfoArr[_curStageID - 1].gameObject.SetActive(true);
             _spCompletedTip.gameObject.SetActive(PlayerGlobal.Instance.CurPlayerData.stageClearList[_curStageID - 1]);
             // Stage 1 is always open; any other stage opens once the stage before it is cleared.
-            bool isStageOpen = _curStageID == 1 ? true : PlayerGlobal.Instance.CurPlayerData.stageClearList[_curStageID - 2];
+            bool isStageOpen = _curStageID == 1 || PlayerGlobal.Instance.CurPlayerData.stageClearList[_curStageID - 2];
             _spStageInfoArr[_curStageID - 1].color = isStageOpen && !StageManager.Instance.isNextStageUnLock ? Color.white : new Color(1, 1, 1, 0.3f);
             _spLock.gameObject.SetActive(!isStageOpen || StageManager.Instance.isNextStageUnLock);
             _spLock.color = Color.white;

@@ -332,9 +332,9 @@ namespace Game.Core.Panel
 
         private void UpdateArrowState()
         { 
-            _goArrowArr[0].SetActive(_curPage != 0 ? true : false);
+            _goArrowArr[0].SetActive(_curPage != 0);
             // Forward arrow hides on the last page, N+1.
-            _goArrowArr[1].SetActive((_curPage < _curSkillInfo.skillStepList.Count + 1) ? true : false);
+            _goArrowArr[1].SetActive(_curPage < _curSkillInfo.skillStepList.Count + 1);
         }
 
         /// <summary>

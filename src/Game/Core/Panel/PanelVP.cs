@@ -37,8 +37,7 @@ namespace Game.Core.Panel
         protected override void OnSetActive(bool active, object value)
         {
             // The value must be a string or null; the clip name is set even when deactivating.
-            var clipName = (string)value;
-            _streamVideo.curVideoClipName = clipName;
+            _streamVideo.curVideoClipName = (string)value;
             
             if (active)
             {
