@@ -6,7 +6,7 @@ namespace Game.FC
 {
     /// <summary>
     /// Pooled card: spawn data arrives through LeanPoolable and despawn resets all flip state, so a
-    /// reused card starts face-down-free of old sprites.
+    /// reused card starts free of old sprites.
     /// </summary>
     public class CardHandler : MonoBehaviour
     {

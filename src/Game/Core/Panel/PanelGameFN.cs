@@ -90,7 +90,7 @@ namespace Game.Core.Panel
 
         private void InitEventListener()
         {
-            // The result panel is shared with the FS mode, so its callbacks are reassigned on
+            // The result panel is shared by all mini-games, so its callbacks are reassigned on
             // every enable to point back at this mode's manager.
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnRetry = GameFNManager.Instance.GameFNRetry;
             PanelManager.Instance.GetPanel<PanelResult>("Panel_Result").OnNext = GameFNManager.Instance.GameFNNext;
